@@ -1,0 +1,54 @@
+using System;
+using System.Net.Sockets;
+using System.Windows.Forms;
+
+namespace ST5540BackUpApp
+{
+    /// <summary>
+    /// Every operation returns false here, so a link that leaves a member unoverridden reports
+    /// failure instead of throwing.
+    /// </summary>
+    public class Communication
+    {
+
+        /// <summary>
+        /// Starts empty rather than null.
+        /// </summary>
+        public string RcvMsg = "";
+
+
+        public Communication()
+        {
+        }
+
+        public virtual Boolean Connect(string val1)
+        {
+
+            return false;
+        }
+
+        public virtual Boolean Disconnect()
+        {
+            return false;
+        }
+
+        public virtual Boolean SendMsg(string val1)
+        {
+            return false;
+        }
+
+        public virtual Boolean ReceiveMsg(long val1, bool NoTIMEOUT)
+        {
+
+            return false;
+        }
+
+        public virtual Boolean SendQueryMsg(string val1, long Val2, bool NoTIMEOUT = false)
+        {
+            return false;
+        }
+
+
+
+    }
+}
