@@ -17,11 +17,6 @@ namespace ST5540BackUpApp.Tests
             app.Click("Btn_Connect_Click");
         }
 
-        static string[] Modes(string file)
-        {
-            return File.ReadAllLines(file).Where(l => l.StartsWith(":MODE ")).ToArray();
-        }
-
         [Fact]
         public void StartShowsTheWindowWithOperationsLocked()
         {
@@ -187,7 +182,8 @@ namespace ST5540BackUpApp.Tests
 
                 Assert.Equal("Backup successful.", app.Messages.Last());
                 Assert.Equal(new[] { "A", "ST5540" }, File.ReadAllLines(file).Take(2));
-                Assert.Equal(new[] { ":MODE EARTh", ":MODE ENCLosure1", ":MODE ENCLosure2", ":MODE ENCLosure3", ":MODE FREE", ":MODE OFF" }, Modes(file));
+                Assert.Equal(new[] { ":MODE EARTh", ":MODE ENCLosure1", ":MODE ENCLosure2", ":MODE ENCLosure3", ":MODE FREE", ":MODE OFF" },
+                    File.ReadAllLines(file).Where(l => l.StartsWith(":MODE ")));
             }
         }
 
