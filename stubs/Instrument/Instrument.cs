@@ -9,12 +9,11 @@ namespace ST5540BackUpApp.Stubs
     /// Stand-in for an ST5540 or ST5541 leakage current tester, not the instrument itself: it keeps
     /// settings as header and value, as far as ST5540BackUpApp reads and writes them, and answers
     /// on standard input and output, which socat joins to the app's serial link. A command line ends
-    /// with LF (a CR before it is dropped); a reply ends with CR LF.
+    /// with LF, CR LF or CR; a reply ends with CR LF.
     ///
     /// Usage: Instrument.exe STATE_FILE IDENTITY
     /// STATE_FILE holds command lines, run in order at start; lines starting with # are comments.
-    /// IDENTITY is the *IDN? reply
-    /// (maker,model,serial,version).
+    /// IDENTITY is the *IDN? reply (maker,model,serial,version).
     /// </summary>
     class Instrument
     {
@@ -58,7 +57,7 @@ namespace ST5540BackUpApp.Stubs
         /// </summary>
         static string Execute(string line)
         {
-            string header = line.TrimEnd('\r');
+            string header = line;
             string value = "";
             int space = header.IndexOf(' ');
             if (space >= 0)
