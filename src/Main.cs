@@ -73,10 +73,9 @@ namespace ST5540BackUpApp
 
         private void Menu_Manual_Click(object sender, EventArgs e)
         {
-            // The path is built from the process's current working directory, which can differ
-            // from the folder of the executable named in the message. Any failure to start the
-            // file shows that message.
-            string fname = System.Environment.CurrentDirectory;
+            // The path is built from the folder of the executable named in the message, whatever
+            // the working directory. Any failure to start the file shows that message.
+            string fname = Application.StartupPath;
             fname += "//Manual_ST5540_ST5541.txt";
 
             try
@@ -355,7 +354,17 @@ namespace ST5540BackUpApp
             comm.SendQueryMsg("*ESR?", 3000, false);
 
             //File save initialize
-            File.WriteAllText(sfd.FileName, "", Encoding.Default);
+            try
+            {
+                File.WriteAllText(sfd.FileName, "", Encoding.Default);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+                Cursor.Current = Cursors.Default;
+                Button_Enabled(true);
+                return;
+            }
 
             //Model
             File.AppendAllText(sfd.FileName, g_Model + "\r\n", Encoding.Default);
@@ -760,7 +769,17 @@ namespace ST5540BackUpApp
             comm.SendQueryMsg("*ESR?", 3000, false);
 
             //File save initialize
-            File.WriteAllText(sfd.FileName, "", Encoding.Default);
+            try
+            {
+                File.WriteAllText(sfd.FileName, "", Encoding.Default);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+                Cursor.Current = Cursors.Default;
+                Button_Enabled(true);
+                return;
+            }
 
             File.AppendAllText(sfd.FileName, network + "\r\n", Encoding.Default);      //Network
 

@@ -130,7 +130,8 @@ namespace ST5540BackUpApp.Tests
                 {
                     List<Control> controls = All(form).ToList();
                     controls.Last(c => c.GetType() == typeof(ComboBox)).Text = paths.Dequeue();
-                    controls.OfType<Button>().First(b => b.Text == "Open" || b.Text == "Save").PerformClick();
+                    // Clicked after this tick, so that a prompt the click raises is answered too.
+                    form.BeginInvoke((Action)controls.OfType<Button>().First(b => b.Text == "Open" || b.Text == "Save").PerformClick);
                 }
             }
         }

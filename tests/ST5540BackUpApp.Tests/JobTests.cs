@@ -134,6 +134,13 @@ namespace ST5540BackUpApp.Tests
                 Assert.Contains(":CONFigure:COMParator:LOWerDC ON,ON", lines);
                 Assert.Contains(":EQUipment:IDENtity -----,K-1001", lines);
                 Assert.Contains(":EQUipment:IDENtity K-1002,-----", lines);
+
+                using (File.Open(file, FileMode.Open, FileAccess.Read, FileShare.None))
+                {
+                    app.Click("Btn_Save_Click", file);
+                }
+                Assert.Contains(file, app.Messages.Last());
+                Assert.True(app.Get<Button>("Btn_Save").Enabled);
             }
         }
 
@@ -184,6 +191,13 @@ namespace ST5540BackUpApp.Tests
                 Assert.Equal(new[] { "A", "ST5540" }, File.ReadAllLines(file).Take(2));
                 Assert.Equal(new[] { ":MODE EARTh", ":MODE ENCLosure1", ":MODE ENCLosure2", ":MODE ENCLosure3", ":MODE FREE", ":MODE OFF" },
                     File.ReadAllLines(file).Where(l => l.StartsWith(":MODE ")));
+
+                using (File.Open(file, FileMode.Open, FileAccess.Read, FileShare.None))
+                {
+                    app.Click("Btn_Curr_Save_Click", file);
+                }
+                Assert.Contains(file, app.Messages.Last());
+                Assert.True(app.Get<Button>("Btn_Curr_Save").Enabled);
             }
         }
 
