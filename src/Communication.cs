@@ -21,7 +21,7 @@ namespace ST5540BackUpApp
         {
         }
 
-        public virtual Boolean Connect(string val1)
+        public virtual Boolean Connect(string portName)
         {
 
             return false;
@@ -32,18 +32,18 @@ namespace ST5540BackUpApp
             return false;
         }
 
-        public virtual Boolean SendMsg(string val1)
+        public virtual Boolean SendMsg(string msg)
         {
             return false;
         }
 
-        public virtual Boolean ReceiveMsg(long val1, bool NoTIMEOUT)
+        public virtual Boolean ReceiveMsg(long timeout, bool NoTIMEOUT)
         {
 
             return false;
         }
 
-        public virtual Boolean SendQueryMsg(string val1, long Val2, bool NoTIMEOUT = false)
+        public virtual Boolean SendQueryMsg(string msg, long timeout, bool NoTIMEOUT = false)
         {
             return false;
         }

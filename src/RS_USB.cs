@@ -20,12 +20,12 @@ namespace ST5540BackUpApp
             port.NewLine = "\r\n";
         }
 
-        public override Boolean Connect(string val1)
+        public override Boolean Connect(string portName)
         {
             // A port that cannot be opened reports false, and Main shows "Connection failed."
             try
             {
-                port.PortName = val1;
+                port.PortName = portName;
                 port.Open();
             }
             catch
@@ -46,16 +46,16 @@ namespace ST5540BackUpApp
             return true;
         }
 
-        public override Boolean SendMsg(string val1)
+        public override Boolean SendMsg(string msg)
         {
-            port.WriteLine(val1);
+            port.WriteLine(msg);
 
             return true;
         }
 
-        public override Boolean ReceiveMsg(long val1, bool NoTIMEOUT)
+        public override Boolean ReceiveMsg(long timeout, bool NoTIMEOUT)
         {
-            // Reads one reply line without its terminator. With no reply within val1 ms, RcvMsg
+            // Reads one reply line without its terminator. With no reply within timeout ms, RcvMsg
             // becomes "TIMEOUT".
             if (NoTIMEOUT)
             {
@@ -63,7 +63,7 @@ namespace ST5540BackUpApp
             }
             else
             {
-                port.ReadTimeout = (int)val1;
+                port.ReadTimeout = (int)timeout;
             }
 
             try
@@ -79,11 +79,11 @@ namespace ST5540BackUpApp
             return true;
         }
 
-        public override Boolean SendQueryMsg(string val1, long Val2, bool NoTIMEOUT = false)
+        public override Boolean SendQueryMsg(string msg, long timeout, bool NoTIMEOUT = false)
         {
-            SendMsg(val1);
+            SendMsg(msg);
 
-            return ReceiveMsg(Val2, NoTIMEOUT);
+            return ReceiveMsg(timeout, NoTIMEOUT);
         }
     }
 }
