@@ -31,6 +31,11 @@ namespace ST5540BackUpApp.Tests
         public AppSession()
         {
             Directory.CreateDirectory(Folder);
+            // Mono's file dialogs open in the folder last used, kept in ~/.mono/mwf_config. Where it
+            // is gone, they open on a virtual folder whose button ignores the path set below; where
+            // it holds pictures, their thumbnail thread can deadlock the button. So they open here.
+            typeof(Form).Assembly.GetType("System.Windows.Forms.MWFConfig").GetMethod("SetValue")
+                .Invoke(null, new object[] { "FileDialog", "LastFolder", Folder });
             timer.Interval = 100;
             timer.Tick += Answer;
             timer.Start();
